@@ -43,6 +43,7 @@ namespace DalteRix
                 // that is shutting down.
                 return;
             }
+            log4net.Config.XmlConfigurator.Configure();
             DispatcherHelper.UIDispatcher = this.Dispatcher;
             AppDomain.CurrentDomain.UnhandledException += new UnhandledExceptionEventHandler(CurrentDomain_UnhandledException);
         }

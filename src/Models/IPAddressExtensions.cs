@@ -12,7 +12,7 @@ namespace DalteRix.Models
         /// </summary>
         /// <param name="aOrigin">オリジナルのIPアドレス</param>
         /// <returns>ゼロサプレート処理済みのIPアドレス</returns>
-        public static string IpZeroSuppress(string aOrigin)
+        public static string IpZeroSuppress(this string aOrigin)
         {
             string strZeroSupress = string.Empty;
             string[] strIP = aOrigin.Split('.');
@@ -47,7 +47,7 @@ namespace DalteRix.Models
         /// <param name="a_ip">入力IPアドレス</param>
         /// <param name="a_sub">ネットマスク</param>
         /// <returns>チェック結果（true:入力チェック結果OK）</returns>
-        public static bool CheckIp(string a_ip, string a_sub)
+        public static bool CheckIp(this string a_ip, string a_sub)
         {
             // Both strings are checked as dotted decimal first; IPAddress.TryParse alone would
             // also accept shorter forms such as "10.1".

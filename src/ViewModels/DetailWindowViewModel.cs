@@ -6,7 +6,6 @@ using System.Windows;
 using Livet.EventListeners.WeakEvents;
 using Livet.Commands;
 using Livet.Messaging;
-using Livet.Messaging.IO;
 using Livet.Messaging.Windows;
 
 namespace DalteRix.ViewModels
