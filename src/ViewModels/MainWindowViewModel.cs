@@ -14,6 +14,12 @@ namespace DalteRix.ViewModels
     {
         public ListMain DeviceList { get; } = new ListMain();
 
+        /// <summary>The log, whose lastmsg the status line shows.</summary>
+        public Log Log
+        {
+            get { return Log.GetInstance(); }
+        }
+
         private DispatcherTimer mergeTimer;
 
         public MainWindowViewModel()

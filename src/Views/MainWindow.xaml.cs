@@ -5,6 +5,7 @@ using System.Windows;
 using System.Windows.Controls;
 using MahApps.Metro.Controls;
 using DalteRix.Models;
+using DalteRix.ViewModels;
 using System.Configuration;
 using System.Globalization;
 using System.Windows.Media;
@@ -105,6 +106,20 @@ namespace DalteRix.Views
             Log.GetInstance().Out(string.Format("[CultureInfo]"), Log.Level.Debug);
             Log.GetInstance().Out(string.Format("CurrentCulture:   {0}", CultureInfo.CurrentCulture), Log.Level.Debug);
             Log.GetInstance().Out(string.Format("CurrentUICulture: {0}", CultureInfo.CurrentUICulture), Log.Level.Debug);
+
+            ((MainWindowViewModel)DataContext).Initialize();
+        }
+
+        /// <summary>
+        /// Opens the settings window of the row whose Setting button was pressed.
+        /// </summary>
+        private void Setting_Click(object sender, RoutedEventArgs e)
+        {
+            RowMember row = (RowMember)((FrameworkElement)sender).DataContext;
+            DetailWindow detail = new DetailWindow();
+            detail.Owner = this;
+            detail.DataContext = new DetailWindowViewModel(row, (MainWindowViewModel)DataContext);
+            detail.ShowDialog();
         }
 
         /// <summary>
