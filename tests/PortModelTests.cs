@@ -40,6 +40,10 @@ namespace DalteRix.Tests
                     received = Answer(stream, "rrbot NAK \r");
                     Assert.False(port.SyncSend("rrbot S 0000 00 NC \r"));
                     await received;
+
+                    received = Answer(stream, "NAK rrbot \r");
+                    Assert.False(port.SyncSend("rrbot S 0000 00 NC \r"));
+                    await received;
                 }
                 Assert.False(port.Close());
             }

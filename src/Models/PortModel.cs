@@ -165,9 +165,8 @@ namespace DalteRix.Models
                 RecvStr = System.Text.Encoding.ASCII.GetString(recvByte, 0, len);
                 Log.GetInstance().Out(string.Format("Recv() Renesas Respons [{0}]ms \n---recv---\n{1}", sw.ElapsedMilliseconds, RecvStr), Log.Level.Info);
 
-                // IndexOf greater than 0 means a reply that starts with NAK is not treated as a
-                // failure.
-                if (0 < RecvStr.IndexOf("NAK"))
+                // A reply that holds NAK anywhere, its start included, is a failure.
+                if (0 <= RecvStr.IndexOf("NAK"))
                 {
                     Log.GetInstance().Out(string.Format("NAK Recv!"), Log.Level.Error);
                     return false;
