@@ -191,7 +191,7 @@ namespace DalteRix.Models
             }
         }
 
-        private ObservableCollection<RowMember> m_ObserCollectList;
+        private ObservableCollection<RowMember> m_ObserCollectList = new ObservableCollection<RowMember>();
         public ObservableCollection<RowMember> ObserCollectList
         {
             get
@@ -207,9 +207,6 @@ namespace DalteRix.Models
 
         public void ClearList()
         {
-            // m_ObserCollectList is only created by the ObserCollectList getter. Until that getter
-            // has run, this method and ClearBlink, SearchList and ChgList throw
-            // NullReferenceException.
             m_ObserCollectList.Clear();
 
         }

@@ -22,12 +22,6 @@ namespace DalteRix.ViewModels
 
         private DispatcherTimer mergeTimer;
 
-        public MainWindowViewModel()
-        {
-            // ListMain creates its collection only in this getter, and ChgList fails until then.
-            _ = DeviceList.ObserCollectList;
-        }
-
         /// <summary>
         /// Deletes old log files, starts the UPnP search thread and the merge timer on the calling
         /// (UI) thread.
