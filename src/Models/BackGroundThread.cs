@@ -71,7 +71,7 @@ namespace DalteRix.Models
                         if (!String.IsNullOrEmpty(device.PresentationURL))
                         {
                             string ip = device.PresentationURL.Replace("http://", "");
-                            ip = ip.Replace("/", "");
+                            ip = ip.Split('/')[0];
                             ip = ip.Split(':')[0];
 
                             bool isAuto = false;
