@@ -56,9 +56,12 @@ namespace DalteRix.Models
                 // returns, so readers are not blocked during the search.
                 UPnPDevices devices = uPnPDeviceFinder.FindByType("urn:schemas-upnp-org:device:ATCUDevice:1", 0);
 
-                // The list is changed even when the lock was not obtained within 15 seconds;
-                // lockTaken only decides whether Exit is called.
+                // When the lock is not obtained within 15 seconds, the list is left as it is.
                 System.Threading.Monitor.TryEnter(dataLock, 15000, ref lockTaken);
+                if (!lockTaken)
+                {
+                    return;
+                }
                 // The list is rebuilt from scratch, so a unit that does not answer this search is
                 // no longer in it.
                 mBackGraundList.Clear();
