@@ -130,7 +130,7 @@ namespace DalteRix.Models
                 String str = String.Empty;
 
                 // 999 is the sentinel for "no KeepDays seen". A KeepDays value that fails to parse
-                // sets aDays to 0, which deletes every file written before today.
+                // counts as not seen.
                 int aDays = 999;
                 XmlElement section = (XmlElement)ConfigurationManager.GetSection("log4net");
                 XmlNodeList appenders = section.SelectNodes("appender");
@@ -140,13 +140,15 @@ namespace DalteRix.Models
                     {
                         if (node.Name == "KeepDays")
                         {
-                            int.TryParse(node.InnerText, out aDays);
+                            if (!int.TryParse(node.InnerText, out aDays))
+                            {
+                                aDays = 999;
+                            }
                             Log.GetInstance().Out(string.Format("LOG: keep Days[{0}]", aDays), Log.Level.Debug);
                             break;
                         }
                     }
-                    // Stops at the first appender that carries a KeepDays node, even if its value
-                    // parsed to 0.
+                    // Stops at the first appender whose KeepDays value parses, even if it is 0.
                     if (aDays != 999)
                     {
                         break;
