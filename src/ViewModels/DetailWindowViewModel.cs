@@ -61,6 +61,9 @@ namespace DalteRix.ViewModels
                 Subnet = "255.255.255.0";
                 Gateway = "192.168.0.1";
             }
+            // 変更有無チェック用に初期値を保持
+            m_orgSubnet = Subnet;
+            m_orgGateway = Gateway;
         }
 
         public void Initialize()
@@ -87,6 +90,8 @@ namespace DalteRix.ViewModels
 
         RowMember m_member;
         MainWindowViewModel m_VMparent;
+        string m_orgSubnet;
+        string m_orgGateway;
 
         private PropertyChangedWeakEventListener m_weak;
 
@@ -224,6 +229,7 @@ namespace DalteRix.ViewModels
             { 
                 _Gateway = value;
                 RaisePropertyChanged("Gateway");
+                ApplyCommand.RaiseCanExecuteChanged();
                 IsDatChg = true;
             }
         }
@@ -506,6 +512,10 @@ namespace DalteRix.ViewModels
                 return true;
             }
             if (IsAuto != m_member.IsAuto)
+            {
+                return true;
+            }
+            if (Subnet != m_orgSubnet || Gateway != m_orgGateway)
             {
                 return true;
             }
