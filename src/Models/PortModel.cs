@@ -82,9 +82,7 @@ namespace DalteRix.Models
                 TcpObj = new TcpClient();
                 TcpObj.ReceiveTimeout = aTimeOut;
                 TcpObj.SendTimeout = aTimeOut;
-                // The connect wait is a fixed 1000 ms. aTimeOut only sets the read and write
-                // timeouts, although the timeout message prints aTimeOut.
-                if (!TcpObj.ConnectAsync(aIP, aPort).Wait(1000))
+                if (!TcpObj.ConnectAsync(aIP, aPort).Wait(aTimeOut))
                 {
                     TcpObj.Close();
                     throw new Exception(string.Format("[{0}:{1}] Connection TimeOUT [{2}]ms", aIP, aPort, aTimeOut));
@@ -132,8 +130,7 @@ namespace DalteRix.Models
 
             Log.GetInstance().Out(string.Format("Send()len[{0}] [{1}]ms [{2}]", size, sw.ElapsedMilliseconds, sss), Log.Level.Info);
 
-            // Hex-dumps size bytes starting from index 0 of buffer, not from offset.
-            Log.GetInstance().Out(string.Format("sned:{0}", Util.ToHexString(buffer, size)), Log.Level.Info);
+            Log.GetInstance().Out(string.Format("sned:{0}", Util.ToHexString(buffer.Skip(offset).ToArray(), size)), Log.Level.Info);
             return true;
         }
 
