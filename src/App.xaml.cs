@@ -33,8 +33,7 @@ namespace DalteRix
                     // GetProcessesByName also returns this process, so it is skipped.
                     if (other.Id != current.Id)
                     {
-                        // 1 = SW_SHOWNORMAL
-                        NativeMethods.ShowWindow(other.MainWindowHandle, 1);
+                        NativeMethods.ShowWindow(other.MainWindowHandle, NativeMethods.SW_SHOWNORMAL);
                         NativeMethods.SetForegroundWindow(other.MainWindowHandle);
                     }
                 }
