@@ -49,8 +49,7 @@ namespace DalteRix.Models
                 // UPNPLib interface.
                 Type finderType = Type.GetTypeFromCLSID(new Guid(0xE2085F28, 0xFEB7, 0x404A, 0xB8, 0xE7, 0xE6, 0x59,
                     0xBD, 0xEA, 0xAA, 0x02));
-                object finderObj = Activator.CreateInstance(finderType);
-                UPnPDeviceFinder uPnPDeviceFinder = (UPnPDeviceFinder)finderObj;
+                UPnPDeviceFinder uPnPDeviceFinder = (UPnPDeviceFinder)Activator.CreateInstance(finderType);
 
                 // A synchronous search for this device type; the lock is taken only after it
                 // returns, so readers are not blocked during the search.

@@ -80,7 +80,7 @@ namespace DalteRix.Models
 
                 lastmsg = aStr;
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 ;
             }
@@ -113,7 +113,7 @@ namespace DalteRix.Models
                         break;
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 ;
             }
@@ -165,7 +165,7 @@ namespace DalteRix.Models
                         if (fileAppender != null)
                         {
                             str = Path.GetDirectoryName(fileAppender.File);
-                            Log.GetInstance().Out(string.Format("LOG: Output Path[{0}]", str.ToString()), Level.Debug);
+                            Log.GetInstance().Out(string.Format("LOG: Output Path[{0}]", str), Level.Debug);
                             break;
                         }
                     }
@@ -192,7 +192,7 @@ namespace DalteRix.Models
                     }
                 }
             }
-            catch (Exception e)
+            catch (Exception)
             {
                 ;
             }

@@ -17,7 +17,7 @@ namespace DalteRix.Models
 
         public TcpClient TcpObj { get; set; }
         public NetworkStream NetStream { get; set; }
-        public bool _isCon { get; set; }
+        private bool _isCon;
         public bool isCon
         {
             get { return _isCon; }

@@ -221,8 +221,7 @@ namespace DalteRix.Models
         public RowMember SearchList(String aIP)
         {
             // Matches on the exact IP string. Null is returned when no row matches.
-            RowMember result = m_ObserCollectList.FirstOrDefault(x => x.IpAdr == aIP);
-            return result;
+            return m_ObserCollectList.FirstOrDefault(x => x.IpAdr == aIP);
         }
 
         /// <summary>

@@ -454,8 +454,7 @@ namespace DalteRix.ViewModels
             }
             catch (System.Exception ex)
             {
-                string emsg;
-                emsg = string.Format("ChkSegment Error[{0}]", ex.Message);
+                string emsg = string.Format("ChkSegment Error[{0}]", ex.Message);
                 Log.GetInstance().Out(emsg, Log.Level.Error);
                 return false;
             }
@@ -484,8 +483,7 @@ namespace DalteRix.ViewModels
                 var p = System.Diagnostics.Process.Start("ncpa.cpl");
                 // Blocks the calling thread until the launched process exits.
                 p.WaitForExit();
-                int ret = p.ExitCode;
-                Log.GetInstance().Out(string.Format("OpenControlPanel 終了コード[{0}]", ret), Log.Level.Debug);
+                Log.GetInstance().Out(string.Format("OpenControlPanel 終了コード[{0}]", p.ExitCode), Log.Level.Debug);
 
             }
             catch (System.Exception ex)
@@ -639,7 +637,7 @@ namespace DalteRix.ViewModels
                         if (IsAuto && !m_member.IsAuto)
                         {
                             Log.GetInstance().Out(
-                                string.Format("Static→Auto change. cleared IP.", new string[0]),
+                                "Static→Auto change. cleared IP.",
                              Log.Level.Info);
                             IpAdr = "";
                             ret = true;
