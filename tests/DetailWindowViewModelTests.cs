@@ -27,11 +27,11 @@ namespace DalteRix.Tests
             Assert.False(vm.ApplyCommand.CanExecute(null));
 
             vm.IpAdr = "192.168.0.255";
-            Assert.Equal(1, vm.ViliThick);
+            Assert.Equal(1, vm.ValiThick);
             Assert.False(vm.ApplyCommand.CanExecute(null));
 
             vm.IpAdr = "192.168.0.20";
-            Assert.Equal(0, vm.ViliThick);
+            Assert.Equal(0, vm.ValiThick);
             Assert.True(vm.ApplyCommand.CanExecute(null));
         }
 

@@ -16,7 +16,7 @@ namespace DalteRix.Tests
         public void MergeShowsFoundUnitsSparesEditedOnesAndDropsLostOnesOnThe19th()
         {
             MainWindowViewModel vm = new MainWindowViewModel();
-            var found = BackGroundThread.mBackGraundList;
+            var found = BackGroundThread.mBackGroundList;
             found.Clear();
             found.Add(Found("LORVEVEX-A", "192.168.0.10", false, 3));
             found.Add(Found("ATUC-B", "169.254.1.2", true, 7));

@@ -63,7 +63,7 @@ namespace DalteRix.Models
                 }
                 // The list is rebuilt from scratch, so a unit that does not answer this search is
                 // no longer in it.
-                mBackGraundList.Clear();
+                mBackGroundList.Clear();
                 foreach (UPnPDevice device in devices)
                 {
                     RowMember row = new RowMember(null);
@@ -112,7 +112,7 @@ namespace DalteRix.Models
                             row.IsAuto = isAuto;
                             row.DelCounter = 0;
                             row.IsEditNow = false;
-                            mBackGraundList.Add(row);
+                            mBackGroundList.Add(row);
                             LastBackUpdateTime = System.DateTime.Now;
                         }
                     }
@@ -133,7 +133,7 @@ namespace DalteRix.Models
                 Log.GetInstance().Out(string.Format("FindBy Exception[{0}]", ex.Message), Log.Level.Error);
             }
         }
-        public static System.Collections.Generic.List<RowMember> mBackGraundList = new System.Collections.Generic.List<RowMember>();
+        public static System.Collections.Generic.List<RowMember> mBackGroundList = new System.Collections.Generic.List<RowMember>();
         public static object dataLock = new object();
         public static uint WaitSec = 10;
     }

@@ -123,7 +123,7 @@ namespace DalteRix.Models
         /// Deletes every file in the first file appender's directory whose last write time is older
         /// than KeepDays before today.
         /// </summary>
-        public void LogDelate()
+        public void LogDelete()
         {
             try
             {
@@ -157,9 +157,9 @@ namespace DalteRix.Models
 
                 // Only the directory of the first FileAppender found is used. Any other file
                 // appenders are ignored.
-                foreach (var reppsitory in LogManager.GetAllRepositories())
+                foreach (var repository in LogManager.GetAllRepositories())
                 {
-                    foreach (var appender in reppsitory.GetAppenders())
+                    foreach (var appender in repository.GetAppenders())
                     {
                         FileAppender fileAppender = appender as FileAppender;
                         if (fileAppender != null)

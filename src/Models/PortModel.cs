@@ -29,7 +29,7 @@ namespace DalteRix.Models
             } 
         }
         public string RecvStr { get; set; }
-        public bool isEbnableSendLog
+        public bool isEnableSendLog
         {
             get { return _isSendLog; }
             set
@@ -91,7 +91,7 @@ namespace DalteRix.Models
                 NetStream.ReadTimeout = aTimeOut;
                 NetStream.WriteTimeout = aTimeOut;
                 isCon = true;
-                isEbnableSendLog = true;
+                isEnableSendLog = true;
 
                 Log.GetInstance().Out(string.Format("[{0}] Open Success[{1}]", aIP, aPort), Log.Level.Debug);
             }
@@ -126,9 +126,9 @@ namespace DalteRix.Models
             Stopwatch sw = Stopwatch.StartNew();
 
             NetStream.Write(buffer, offset, size);
-            String sss = System.Text.Encoding.ASCII.GetString(buffer, offset, Math.Min(5,size));
+            String head = System.Text.Encoding.ASCII.GetString(buffer, offset, Math.Min(5,size));
 
-            Log.GetInstance().Out(string.Format("Send()len[{0}] [{1}]ms [{2}]", size, sw.ElapsedMilliseconds, sss), Log.Level.Info);
+            Log.GetInstance().Out(string.Format("Send()len[{0}] [{1}]ms [{2}]", size, sw.ElapsedMilliseconds, head), Log.Level.Info);
 
             Log.GetInstance().Out(string.Format("sned:{0}", Util.ToHexString(buffer.Skip(offset).ToArray(), size)), Log.Level.Info);
             return true;

@@ -244,7 +244,7 @@ namespace DalteRix.Models
                         tmp.IsAuto  = aIsAuto;
                         tmp.idNumber = aID;
                         // Reports that the device was seen, which resets its miss count for
-                        // DellMarkEnd.
+                        // DelMarkEnd.
                         tmp.DelCounter = 0;
                         tmp.IsResetNow = false;
                     }
@@ -288,7 +288,7 @@ namespace DalteRix.Models
         /// Called at the start of a scan. Every row's miss count is bumped here, and ChgList resets
         /// it to 0 for each device seen again.
         /// </summary>
-        public void DellMarkStart()
+        public void DelMarkStart()
         {
             if (m_ObserCollectList == null)
             {
@@ -300,7 +300,7 @@ namespace DalteRix.Models
                 item.IsResetNow = false;
             }
         }
-        public void DellMarkEnd()
+        public void DelMarkEnd()
         {
             try
             {
@@ -339,7 +339,7 @@ namespace DalteRix.Models
             }
             catch (Exception e)
             {
-                Log.GetInstance().Out(string.Format("DellMarkEnd Exception[{0}]", e.Message), Log.Level.Error);
+                Log.GetInstance().Out(string.Format("DelMarkEnd Exception[{0}]", e.Message), Log.Level.Error);
             }
         }
 

@@ -76,10 +76,10 @@ namespace DalteRix.ViewModels
                 m_member.IsEditNow = true;
                 m_member.IsResetNow = false;
                 // The setters run by the constructor have already set IsDatChg and may have set
-                // ViliThick, so both are reset here and the window opens as unchanged.
+                // ValiThick, so both are reset here and the window opens as unchanged.
                 IsDatChg = false;
                 IsResetBlink = false;
-                ViliThick = 0;
+                ValiThick = 0;
             }
             catch (System.Exception ex)
             {
@@ -175,13 +175,13 @@ namespace DalteRix.ViewModels
 
                if (!_IpAdr.CheckIp(this.Subnet))
                 {
-                    // ViliThick 1 marks the address as invalid for the current subnet. CanApply
+                    // ValiThick 1 marks the address as invalid for the current subnet. CanApply
                     // refuses this only in Static mode.
-                    ViliThick = 1;
+                    ValiThick = 1;
                 }
                 else
                 {
-                    ViliThick = 0;
+                    ValiThick = 0;
                 }
                 ApplyCommand.RaiseCanExecuteChanged();
                 IsDatChg = true;
@@ -205,11 +205,11 @@ namespace DalteRix.ViewModels
                 // Reads IpAdr, so IpAdr must be assigned before Subnet.
                 if (!IpAdr.CheckIp(_subnet))
                 {
-                    ViliThick = 1;
+                    ValiThick = 1;
                 }
                 else
                 {
-                    ViliThick = 0;
+                    ValiThick = 0;
                 }
                 ApplyCommand.RaiseCanExecuteChanged();
                 IsDatChg = true;
@@ -332,14 +332,14 @@ namespace DalteRix.ViewModels
         }
         #endregion IsAuto
 
-        #region Vilidation
+        #region Validation
 
         /// <summary>
         /// 0 means the input is valid and 1 means it is invalid. No other values are used.
         /// </summary>
         private int _IpAdrVali;
 
-        public int ViliThick
+        public int ValiThick
         {
             get
             { return _IpAdrVali; }
@@ -348,7 +348,7 @@ namespace DalteRix.ViewModels
                 if (_IpAdrVali == value)
                     return;
                 _IpAdrVali = value;
-                RaisePropertyChanged("ViliThick");
+                RaisePropertyChanged("ValiThick");
             }
         }
         #endregion
@@ -577,7 +577,7 @@ namespace DalteRix.ViewModels
             {
                 return true;
             }
-            if (ViliThick != 0)
+            if (ValiThick != 0)
             {
                 return false;
             }
@@ -599,27 +599,27 @@ namespace DalteRix.ViewModels
                     DalteRix.Properties.Settings.Default.Port,
                     DalteRix.Properties.Settings.Default.SockTimeOut))
                 {
-                    string smt = "snetw S 0000 00 NC NUMBER_MODE,STRING_IP,STRING_SUBNET,STRING_GATEWAY,,,,,,,,,,,,,NUMBER_DEVID \r";
+                    string netw_cmd = "snetw S 0000 00 NC NUMBER_MODE,STRING_IP,STRING_SUBNET,STRING_GATEWAY,,,,,,,,,,,,,NUMBER_DEVID \r";
                     if (IsAuto)
                     {
-                        smt = smt.Replace("NUMBER_MODE", "0");
+                        netw_cmd = netw_cmd.Replace("NUMBER_MODE", "0");
                     }
                     else
                     {
-                        smt = smt.Replace("NUMBER_MODE", "1");
+                        netw_cmd = netw_cmd.Replace("NUMBER_MODE", "1");
                     }
-                    smt = smt.Replace("STRING_IP", IpAdr);
-                    smt = smt.Replace("STRING_SUBNET", Subnet);
-                    smt = smt.Replace("STRING_GATEWAY", Gateway);
-                    smt = smt.Replace("NUMBER_DEVID", IDnum.ToString());
+                    netw_cmd = netw_cmd.Replace("STRING_IP", IpAdr);
+                    netw_cmd = netw_cmd.Replace("STRING_SUBNET", Subnet);
+                    netw_cmd = netw_cmd.Replace("STRING_GATEWAY", Gateway);
+                    netw_cmd = netw_cmd.Replace("NUMBER_DEVID", IDnum.ToString());
                     // CHG3Nはパラメータの個数が違う
                     if (0 <= m_member.Name.IndexOf("CHG3N"))
                     {
                         // The template has a single run of 13 commas. This adds one more empty
                         // field before the ID for CHG3N names.
-                        smt = smt.Replace(",,,,,,,,,,,,,", ",,,,,,,,,,,,,,");
+                        netw_cmd = netw_cmd.Replace(",,,,,,,,,,,,,", ",,,,,,,,,,,,,,");
                     }
-                    if (TcpPort.SyncSend(smt))
+                    if (TcpPort.SyncSend(netw_cmd))
                     {
                         Log.GetInstance().Out(
                             string.Format("IP change OK. [RESET] send start [{0}]→[{1}]", m_member.IpAdr, IpAdr),

@@ -28,7 +28,7 @@ namespace DalteRix.ViewModels
         /// </summary>
         public void Initialize()
         {
-            Log.GetInstance().LogDelate();
+            Log.GetInstance().LogDelete();
 
             // A background thread, so the endless search loop does not keep the program alive.
             Thread search = new Thread(BackGroundThread.ThreadFunction);
@@ -55,12 +55,12 @@ namespace DalteRix.ViewModels
                 {
                     return;
                 }
-                DeviceList.DellMarkStart();
-                foreach (RowMember row in BackGroundThread.mBackGraundList)
+                DeviceList.DelMarkStart();
+                foreach (RowMember row in BackGroundThread.mBackGroundList)
                 {
                     DeviceList.ChgList(row.Name, row.IpAdr, row.IsAuto, row.idNumber);
                 }
-                DeviceList.DellMarkEnd();
+                DeviceList.DelMarkEnd();
                 BackGroundThread.LastMergeBackListTime = DateTime.Now;
             }
             finally
